@@ -504,6 +504,69 @@ namespace Sortphotos
 			this.PerformLayout();
 		}
 
+		private void getfolder_Click(object sender, System.EventArgs e)
+		{
+			if (!AbandonOK())
+				return;
+
+			//A dropped or command-line folder is taken once, else the user picks one.
+			string path = dragFolder;
+			dragFolder = null;
+			if (path == null)
+			{
+				if (folderBrowserDialog1.ShowDialog() != DialogResult.OK)
+					return;
+				path = folderBrowserDialog1.SelectedPath;
+			}
+			folder.Text = path;
+			helpTextBox.Visible = false;
+			Header.Visible = false;
+
+			// The .jpg files in file-name order, the extension in any letter case.
+			string[] files = Array.FindAll(Directory.GetFiles(path), f => f.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase));
+			Array.Sort(files, StringComparer.OrdinalIgnoreCase);
+			int count = Math.Min(files.Length, photo.Length);
+
+			//Disable Buttons during photo capture
+			EnableButtons(false);
+			thumbPaintEnable = false;
+			photoCount = 0;
+			LoadingPhotosBar.Maximum = count;
+			LoadingPhotosBar.Visible = true;
+			LoadPreview.Visible = true;
+
+			int i;
+			for (i = 0; i < count && !mAbortFlag; i++)
+			{
+				// Thumbnail fits within 160x160, the size drawn 1:1, with its aspect kept.
+				using (Image full = Image.FromFile(files[i]))
+				{
+					int w = 160, h = 160;
+					if (full.Width > full.Height)
+						h = full.Height * 160 / full.Width;
+					else
+						w = full.Width * 160 / full.Height;
+					photo[i] = new Bitmap(full, w, h);
+				}
+				photo[i].Tag = i;
+				photoname[i] = files[i];
+				LoadPreview.Image = photo[i];
+				LoadingPhotosBar.Value = i + 1;
+				Application.DoEvents();
+			}
+
+			photoCount = i;
+			retagIndex = 0;
+			label2.Text = String.Format("Next click={0}", retagIndex);
+			changesMade = false;
+			vScrollBar1.Value = 0;
+			LoadingPhotosBar.Visible = false;
+			LoadPreview.Visible = false;
+			thumbPaintEnable = true;
+			EnableButtons(true);
+			this.Invalidate();
+		}
+
 		private void SetScrollBarValues(int visibleRows, int visibleCols)
 		{
 			// Set the ScrollBars minimum, maximum, and other values
@@ -774,6 +837,36 @@ namespace Sortphotos
 
 			label2.Text = String.Format("Next click={0}", retagIndex);
 			this.Invalidate();
+		}
+
+		private void RightMouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (preview.Enabled == true)
+				return;
+
+			int colCount = (ClientRectangle.Width - 8 - vScrollBar1.Width) / CELL;
+
+			for (int index = 0; index < photoCount; index++)
+			{
+				int x0 = (index % colCount) * CELL + 8;
+				int y0 = (index / colCount) * CELL + 8 - vScrollBar1.Value;
+
+				if (new Rectangle(x0, y0, CELL - 8, CELL - 8).Contains(e.Location))
+				{
+					//Show this photo full size until the preview is clicked.
+					previewCurrent = index;
+					EnableButtons(false);
+					preview.Enabled = true;
+					preview.Visible = true;
+					Pnext.Visible = true;
+					Pback.Visible = true;
+					DateTimeLabel.Visible = true;
+					DT_name.Visible = true;
+					thumbPaintEnable = false;
+					Pnext_Click(null, null);
+					return;
+				}
+			}
 		}
 
 		private System.Drawing.Color getAvgColor(Image thumb)
@@ -1123,6 +1216,36 @@ namespace Sortphotos
 			mAbortFlag = true;
 		}
 
+
+		private void Pnext_Click(object sender, System.EventArgs e)
+		{
+			//Show the photo at previewCurrent, then step on by one, from the last back to 0.
+			Image old = previewImage;
+			DateTime taken;
+			// A copy is shown, so that the file is not held open.
+			using (Image full = Image.FromFile(photoname[previewCurrent]))
+			{
+				previewImage = new Bitmap(full);
+				// Date taken is the EXIF DateTimeOriginal, else the file's last-write time.
+				if (Array.IndexOf(full.PropertyIdList, 0x9003) < 0 ||
+				    !DateTime.TryParseExact(System.Text.Encoding.ASCII.GetString(full.GetPropertyItem(0x9003).Value, 0, 19),
+				                            "yyyy:MM:dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture,
+				                            System.Globalization.DateTimeStyles.None, out taken))
+					taken = File.GetLastWriteTime(photoname[previewCurrent]);
+			}
+			preview.Image = previewImage;
+			if (old != null)
+				old.Dispose();
+			preview.BackColor = getAvgColor(photo[previewCurrent]);
+			DT_name.Text = Path.GetFileName(photoname[previewCurrent]);
+			DateTimeLabel.Text = taken.ToString();
+
+			previewCurrent++;
+			if (previewCurrent == photoCount)
+				previewCurrent = 0;
+			//Keep the focus on the [>] button.
+			Pnext.Focus();
+		}
 
 		private void Pback_Click(object sender, System.EventArgs e)
 		{
