@@ -987,7 +987,7 @@ namespace Sortphotos
 
 					workSpace2 = ".jpg";
 					string dir = Path.GetDirectoryName(photoname[i]);
-					workSpace = dir + "\\" + sss + workSpace2;
+					workSpace = dir + Path.DirectorySeparatorChar + sss + workSpace2;
 
 					//+++++++++++++++++++++++++++++++++++++++++
 					//If File Exists, then rename it first
@@ -1002,7 +1002,7 @@ namespace Sortphotos
 						sss += ".jpg";
 
 						string workSpace3;
-						workSpace3 = (dir + "\\" + sss);
+						workSpace3 = (dir + Path.DirectorySeparatorChar + sss);
 						System.Diagnostics.Debug.WriteLine("Renaming:  " + workSpace + "  " + workSpace3);
 
 						try
