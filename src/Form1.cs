@@ -1085,8 +1085,9 @@ namespace Sortphotos
 
 			args = Environment.GetCommandLineArgs();
 			// The first command-line argument is treated as a folder, such as one dropped on the
-			// program's icon. It is loaded straight away and the help screen is skipped.
-			if (args.Length > 1)
+			// program's icon. It is loaded straight away on the first showing and the help screen is
+			// skipped; F1 (no sender) shows help.
+			if (args.Length > 1 && sender != null)
 			{
 				dragFolder = args[1];
 				getfolder_Click(null, null);
@@ -1361,6 +1362,12 @@ namespace Sortphotos
 				hideNumbers = !hideNumbers;
 				e.Handled = true;
 				this.Invalidate();
+			}
+			else if (e.KeyCode == Keys.F1)
+			{
+				//Mono raises HelpRequested on the focused control only, not on the form.
+				e.Handled = true;
+				Form1_HelpRequested(null, null);
 			}
 		}
 
