@@ -1016,6 +1016,7 @@ namespace Sortphotos
 									"Sort Photos can't rename the file.\nThis is most likely caused by permissions or\nmedia (Such as cdrom). Here are some tech notes:\n\nThe process (1) failed:\n\n{0}",
 									aa.ToString()));
 							Close();
+							return;
 						}
 
 						//Fix Photoname[]
@@ -1038,6 +1039,7 @@ namespace Sortphotos
 								"Sort Photos can't rename the file.\nThis is most likely caused by permissions or\nmedia (Such as cdrom). Here are some tech notes:\n\nThe process (2) failed:\n\n{0}",
 								aa.ToString()));
 						Close();
+						return;
 					}
 					// The list now tracks the on-disk name, so a second rename pass starts from
 					// the current names.

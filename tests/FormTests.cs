@@ -352,6 +352,23 @@ namespace Sortphotos.Tests
 				Assert.AreEqual(0, answers.Count);
 			}
 			Assert.IsTrue(form.IsDisposed);
+
+			// A photo gone from the folder stops the renaming at its error, with no success message, and
+			// the order stays unsaved: Yes, the error, No to closing.
+			form = Loaded(dir);
+			Click(form, MouseButtons.Left, 2);
+			File.Delete(Path.Combine(dir, "001.jpg"));
+			using (Answers answers = new Answers(DialogResult.Yes, DialogResult.OK, DialogResult.No))
+			{
+				Find<Button>(form, "button_rr").PerformClick();
+				Assert.AreEqual(3, answers.Count);
+			}
+			using (Answers answers = new Answers(DialogResult.Yes))
+			{
+				form.Close();
+				Assert.AreEqual(1, answers.Count);
+			}
+			Assert.IsTrue(form.IsDisposed);
 		}
 
 		[Test]
