@@ -1386,7 +1386,7 @@ namespace Sortphotos
 			int index;
 
 			//Handle Scroll mouse wheel
-			index = vScrollBar1.Value + e.Delta;
+			index = vScrollBar1.Value - e.Delta;
 
 			//Clip range to stay within
 			if (index < 0)

@@ -35,6 +35,11 @@ namespace Sortphotos.Tests
 		{
 			OnKeyDown(new KeyEventArgs(key));
 		}
+
+		public void Wheel(int delta)
+		{
+			OnMouseWheel(new MouseEventArgs(MouseButtons.None, 0, 0, 0, delta));
+		}
 	}
 
 	// Answers each MessageBox in turn, as a user would, and counts them.
@@ -248,6 +253,15 @@ namespace Sortphotos.Tests
 				// At 80 px a cell, slot 1 starts at x = 88.
 				Find<NumericUpDown>(form, "Pixels").Value = 80;
 				Assert.AreEqual("G", Tone(form, 128, 38));
+
+				// One column scrolls: the wheel rolled down (a negative delta) scrolls down, rolled up back.
+				form.ClientSize = new Size(150, 300);
+				form.Refresh();
+				VScrollBar scroll = Find<VScrollBar>(form, "vScrollBar1");
+				form.Wheel(-120);
+				Assert.AreEqual(120, scroll.Value);
+				form.Wheel(120);
+				Assert.AreEqual(0, scroll.Value);
 			}
 		}
 
