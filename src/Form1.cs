@@ -607,7 +607,13 @@ namespace Sortphotos
 			int rowCount = (ClientRectangle.Height - 8 - 64) / CELL;
 			// A zero column count would divide by zero in the position maths below, so a window
 			// too small for one cell draws nothing.
-			if (0 == (rowCount * colCount)) return;
+			if (0 == (rowCount * colCount))
+			{
+				stringFont.Dispose();
+				stringBrush.Dispose();
+				bBrush.Dispose();
+				return;
+			}
 
 			int imageWidth;
 			int imageHeight;
@@ -697,6 +703,9 @@ namespace Sortphotos
 					g.DrawRectangle(Pens.Red, rect2);
 				}
 			}
+			stringFont.Dispose();
+			stringBrush.Dispose();
+			bBrush.Dispose();
 		}
 
 		// The Resize event handler.
@@ -875,7 +884,7 @@ namespace Sortphotos
 
 			// Averages every pixel's R, G and B into int sums. An empty image would make count
 			// zero.
-			using (Bitmap bmp1 = new Bitmap(new Bitmap(thumb)))
+			using (Bitmap bmp1 = new Bitmap(thumb))
 			{
 				bmp = bmp1;
 				int red = 0, green = 0, blue = 0;
