@@ -624,48 +624,43 @@ namespace Sortphotos
 
 			//Draw pictures with their tag numbers
 
-			for (int tag = 0; tag < photoCount; tag++)
+			for (int index = 0; index < photoCount; index++)
 			{
 				//Skip numbers that have been skipped.
-				if (null == photo[tag])
+				if (null == photo[index])
 					continue;
 
 				//Tag number of this photo
-				int index = (int)photo[tag].Tag;
+				int tag = (int)photo[index].Tag;
 
-				Rectangle srcRect = new Rectangle(0, 0, photo[tag].Width, photo[tag].Height);
+				Rectangle srcRect = new Rectangle(0, 0, photo[index].Width, photo[index].Height);
 
 				// Cell origin in row-major order. At 5 columns and CELL 160, slot 7 sits at x =
 				// 2*160+8 = 328 and y = 1*160+8 = 168, before the scroll offset is subtracted.
-				long x0 = ((long)tag % (long)colCount) * CELL + 8;
-				long y0 = ((long)tag / (long)colCount) * CELL + 8;
+				int x0 = (index % colCount) * CELL + 8;
+				int y0 = (index / colCount) * CELL + 8;
 				y0 = y0 - vScrollBar1.Value;
 
 				// Image size is scaled by CELL/160. For example, a 160x120 image at CELL 96 is
 				// drawn 96x72.
-				int destHeight = (photo[tag].Height * CELL / 160);
-				int destWidth = (photo[tag].Width * CELL / 160);
+				int destHeight = (photo[index].Height * CELL / 160);
+				int destWidth = (photo[index].Width * CELL / 160);
 
-				Rectangle destRect = new Rectangle((int)x0, (int)y0, destWidth, destHeight);
+				Rectangle destRect = new Rectangle(x0, y0, destWidth, destHeight);
 
-				g.DrawImage(photo[tag], destRect, srcRect, GraphicsUnit.Pixel);
+				g.DrawImage(photo[index], destRect, srcRect, GraphicsUnit.Pixel);
 
-				Rectangle rect = new Rectangle((int)x0, (int)y0, destWidth, destHeight);
-
-				g.DrawRectangle(Pens.Black, rect);
+				g.DrawRectangle(Pens.Black, destRect);
 
 				//Write Number above image
 				if (false == hideNumbers)
 				{
-					g.FillRectangle(bBrush, (int)x0, (int)y0, 40, 24);
-					Rectangle rect1 = new Rectangle((int)x0, (int)y0, 40, 24);
-					g.DrawRectangle(Pens.Black, rect1);
+					g.FillRectangle(bBrush, x0, y0, 40, 24);
+					g.DrawRectangle(Pens.Black, x0, y0, 40, 24);
 
-					Point p = new Point((int)x0, (int)y0);
-					PointF p1 = (PointF)p;
 					// The number shown is the Tag, the assigned sequence number, not the grid
 					// slot.
-					g.DrawString(String.Format("{0}", index), stringFont, stringBrush, p1);
+					g.DrawString(String.Format("{0}", tag), stringFont, stringBrush, x0, y0);
 				}
 			}
 
@@ -677,30 +672,24 @@ namespace Sortphotos
 				if (null == photo[index])
 					continue;
 
-				long x0 = ((long)index % (long)colCount) * CELL + 8;
-				long y0 = ((long)index / (long)colCount) * CELL + 8;
+				int x0 = (index % colCount) * CELL + 8;
+				int y0 = (index / colCount) * CELL + 8;
 				y0 = y0 - vScrollBar1.Value;
 
-				imageHeight = (photo[index].Height * CELL / 160) + 0;
-				imageWidth = (photo[index].Width * CELL / 160) + 0;
+				imageHeight = (photo[index].Height * CELL / 160);
+				imageWidth = (photo[index].Width * CELL / 160);
 
 				if (index == retagIndex)
 				{
 					//check for Select
 					imageWidth += 8;
 					imageHeight += 8;
-					Rectangle rect7 = new Rectangle((int)x0 - 2, (int)y0 - 2, imageWidth - 4, imageHeight - 4);
-					g.DrawRectangle(Pens.Red, rect7);
-					Rectangle rect6 = new Rectangle((int)x0 - 3, (int)y0 - 3, imageWidth - 2, imageHeight - 2);
-					g.DrawRectangle(Pens.Red, rect6);
-					Rectangle rect5 = new Rectangle((int)x0 - 4, (int)y0 - 4, imageWidth, imageHeight);
-					g.DrawRectangle(Pens.Red, rect5);
-					Rectangle rect4 = new Rectangle((int)x0 - 5, (int)y0 - 5, imageWidth + 2, imageHeight + 2);
-					g.DrawRectangle(Pens.Red, rect4);
-					Rectangle rect3 = new Rectangle((int)x0 - 6, (int)y0 - 6, imageWidth + 4, imageHeight + 4);
-					g.DrawRectangle(Pens.Red, rect3);
-					Rectangle rect2 = new Rectangle((int)x0 - 7, (int)y0 - 7, imageWidth + 6, imageHeight + 6);
-					g.DrawRectangle(Pens.Red, rect2);
+					g.DrawRectangle(Pens.Red, x0 - 2, y0 - 2, imageWidth - 4, imageHeight - 4);
+					g.DrawRectangle(Pens.Red, x0 - 3, y0 - 3, imageWidth - 2, imageHeight - 2);
+					g.DrawRectangle(Pens.Red, x0 - 4, y0 - 4, imageWidth, imageHeight);
+					g.DrawRectangle(Pens.Red, x0 - 5, y0 - 5, imageWidth + 2, imageHeight + 2);
+					g.DrawRectangle(Pens.Red, x0 - 6, y0 - 6, imageWidth + 4, imageHeight + 4);
+					g.DrawRectangle(Pens.Red, x0 - 7, y0 - 7, imageWidth + 6, imageHeight + 6);
 				}
 			}
 			stringFont.Dispose();
