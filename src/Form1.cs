@@ -957,9 +957,7 @@ namespace Sortphotos
 
 		private void button_rr_Click(object sender, System.EventArgs e)
 		{
-			string sss;
-			int x;
-			string workSpace2, workSpace;
+			string name, newPath;
 
 			//Ask user if they are sure about this...
 			if (
@@ -981,38 +979,36 @@ namespace Sortphotos
 				{
 					// Target names are the grid position padded to three digits: 000.jpg, 001.jpg
 					// and so on. From 1000 upward the name simply grows.
-					sss = String.Format("{0:D3}", i);
+					name = String.Format("{0:D3}", i);
 
-					workSpace2 = ".jpg";
 					string dir = Path.GetDirectoryName(photoname[i]);
-					workSpace = dir + Path.DirectorySeparatorChar + sss + workSpace2;
+					newPath = dir + Path.DirectorySeparatorChar + name + ".jpg";
 
 					//+++++++++++++++++++++++++++++++++++++++++
 					//If File Exists, then rename it first
 					//--------------------------------------
-					if (File.Exists(workSpace))
+					if (File.Exists(newPath))
 					{
 						//Use random number to make sure this name isn't
 						//already being used. File name is new random number
 						//e.g. 12345678.jpg
-						int ticks = rnd.Next(100000000);
-						sss = String.Format("{0:D8}", ticks);
-						sss += ".jpg";
+						int randomNumber = rnd.Next(100000000);
+						name = String.Format("{0:D8}", randomNumber);
+						name += ".jpg";
 
-						string workSpace3;
-						workSpace3 = (dir + Path.DirectorySeparatorChar + sss);
-						System.Diagnostics.Debug.WriteLine("Renaming:  " + workSpace + "  " + workSpace3);
+						string tempPath = dir + Path.DirectorySeparatorChar + name;
+						System.Diagnostics.Debug.WriteLine("Renaming:  " + newPath + "  " + tempPath);
 
 						try
 						{
-							File.Move(workSpace, workSpace3);
+							File.Move(newPath, tempPath);
 						}
-						catch (Exception aa)
+						catch (Exception ex)
 						{
 							MessageBox.Show(
 								String.Format(
 									"Sort Photos can't rename the file.\nThis is most likely caused by permissions or\nmedia (Such as cdrom). Here are some tech notes:\n\nThe process (1) failed:\n\n{0}",
-									aa.ToString()));
+									ex.ToString()));
 							Close();
 							return;
 						}
@@ -1020,28 +1016,28 @@ namespace Sortphotos
 						//Fix Photoname[]
 						for (int t = 0; t < photoCount; t++)
 						{
-							if (0 == String.Compare(workSpace, photoname[t]))
+							if (0 == String.Compare(newPath, photoname[t]))
 							{
-								photoname[t] = workSpace3;
+								photoname[t] = tempPath;
 							}
 						}
 					}
 					try
 					{
-						File.Move(photoname[i], workSpace);
+						File.Move(photoname[i], newPath);
 					}
-					catch (Exception aa)
+					catch (Exception ex)
 					{
 						MessageBox.Show(
 							String.Format(
 								"Sort Photos can't rename the file.\nThis is most likely caused by permissions or\nmedia (Such as cdrom). Here are some tech notes:\n\nThe process (2) failed:\n\n{0}",
-								aa.ToString()));
+								ex.ToString()));
 						Close();
 						return;
 					}
 					// The list now tracks the on-disk name, so a second rename pass starts from
 					// the current names.
-					photoname[i] = workSpace;
+					photoname[i] = newPath;
 				}
 				System.Threading.Thread.Sleep(1000);
 				retagIndex = 0;
