@@ -754,7 +754,6 @@ namespace Sortphotos
 			int cx = e.Location.X;
 			int cy = e.Location.Y;
 
-			square = new Rectangle();
 			int colCount = (ClientRectangle.Width - 8 - vScrollBar1.Width) / CELL;
 
 			for (index = 0; index < photoCount; index++)
@@ -789,7 +788,6 @@ namespace Sortphotos
 			int cx = e.Location.X;
 			int cy = e.Location.Y;
 
-			square = new Rectangle();
 			int colCount = (ClientRectangle.Width - 8 - vScrollBar1.Width) / CELL;
 
 			for (index = 0; index < photoCount; index++)
@@ -869,13 +867,10 @@ namespace Sortphotos
 
 		private System.Drawing.Color getAvgColor(Image thumb)
 		{
-			Bitmap bmp = null;
-
 			// Averages every pixel's R, G and B into int sums. An empty image would make count
 			// zero.
-			using (Bitmap bmp1 = new Bitmap(thumb))
+			using (Bitmap bmp = new Bitmap(thumb))
 			{
-				bmp = bmp1;
 				int red = 0, green = 0, blue = 0;
 				int count = 0;
 
@@ -893,8 +888,7 @@ namespace Sortphotos
 				red = red / count;
 				green = green / count;
 				blue = blue / count;
-				Color ret = Color.FromArgb(red, green, blue);
-				return ret;
+				return Color.FromArgb(red, green, blue);
 			}
 		}
 
@@ -940,14 +934,11 @@ namespace Sortphotos
 		private void swapArrays(int index1, int index2)
 		{
 			// Swap both Photoname and photo arrays
-			string pt = null;
-			Image im = null;
-
-			pt = photoname[index1];
+			string pt = photoname[index1];
 			photoname[index1] = photoname[index2];
 			photoname[index2] = pt;
 
-			im = photo[index1];
+			Image im = photo[index1];
 			photo[index1] = photo[index2];
 			photo[index2] = im;
 			// Any swap marks the session as unsaved, which closing or loading a new folder then
@@ -1277,9 +1268,7 @@ namespace Sortphotos
 
 		private void Form1_DragDrop(object sender, System.Windows.Forms.DragEventArgs e)
 		{
-			string[] s = null;
-
-			s = (string[])e.Data.GetData(DataFormats.FileDrop, false);
+			string[] s = (string[])e.Data.GetData(DataFormats.FileDrop, false);
 
 			//Only process if there is a directory.
 			if (Directory.Exists(s[0]) == false)
