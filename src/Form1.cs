@@ -598,22 +598,17 @@ namespace Sortphotos
 				return;
 
 			Graphics g = e.Graphics;
-			Font stringFont = new Font("Arial", 16, FontStyle.Bold);
-			SolidBrush stringBrush = new SolidBrush(Color.Red);
-			SolidBrush bBrush = new SolidBrush(Color.White);
 			// Columns fit the client width minus an 8 px margin and the scroll bar. For example,
 			// (942 - 8 - 28) / 160 = 5 columns.
 			int colCount = (ClientRectangle.Width - 8 - vScrollBar1.Width) / CELL;
 			int rowCount = (ClientRectangle.Height - 8 - 64) / CELL;
 			// A zero column count would divide by zero in the position maths below, so a window
 			// too small for one cell draws nothing.
-			if (0 == (rowCount * colCount))
-			{
-				stringFont.Dispose();
-				stringBrush.Dispose();
-				bBrush.Dispose();
-				return;
-			}
+			if (0 == (rowCount * colCount)) return;
+
+			Font stringFont = new Font("Arial", 16, FontStyle.Bold);
+			SolidBrush stringBrush = new SolidBrush(Color.Red);
+			SolidBrush bBrush = new SolidBrush(Color.White);
 
 			int imageWidth;
 			int imageHeight;
